@@ -656,7 +656,7 @@ namespace mw3zombie
                 {
                     if (Client.Team == Teams.Allies)
                     {
-                        iPrintLnBold("!fastermelee^2[" + econst_fmCost + "]^7|^3!fastreload^2[" + econst_frCost + "]^7|^3!scavenger^2[" + econst_scaCost + "]^7|^3n!blindeye^2[" + econst_beCost + "]^7|^3!coldblood^2[" + econst_cbCost + "]^7|^3!bulletaccuracy^2[" + econst_baCost + "]^7|^3!stalker^2[" + econst_stalCost + "]", Client);
+                        iPrintLnBold("!fastermelee^2[" + econst_fmCost + "]^7|^3!fastreload^2[" + econst_frCost + "]^7|^3!scavenger^2[" + econst_scaCost + "]^7|^3!blindeye^2[" + econst_beCost + "]^7|^3!coldblood^2[" + econst_cbCost + "]^7|^3!bulletaccuracy^2[" + econst_baCost + "]^7|^3!stalker^2[" + econst_stalCost + "]", Client);
                     }
                     if (Client.Team == Teams.Axis)
                     {
@@ -666,7 +666,7 @@ namespace mw3zombie
                 }
                 if (Message == "!smg")
                 {
-                    iPrintLnBold("^3!mp5^2[" + econst_mp5Cost + "]^7|^3!mp7^2[" + econst_mp7Cost + "]^7|^3!pm9^2[" + econst_pm9Cost + "]^7|^3P90^2[" + econst_p90Cost + "]^7|^3!pp90^2[" + econst_pp90Cost + "]^7|^3!ump45^2[" + econst_ump45Cost + "]", Client);
+                    iPrintLnBold("^3!mp5^2[" + econst_mp5Cost + "]^7|^3!mp7^2[" + econst_mp7Cost + "]^7|^3!pm9^2[" + econst_pm9Cost + "]^7|^3!p90^2[" + econst_p90Cost + "]^7|^3!pp90^2[" + econst_pp90Cost + "]^7|^3!ump45^2[" + econst_ump45Cost + "]", Client);
                     return ChatType.ChatNone;
                 }
                 if (Message == "!lmg")
