@@ -286,10 +286,20 @@ namespace tests
         [Fact]
         public void LeadersAreAnnouncedInTheKillFeed()
         {
-            server.Player(Teams.Allies);
-            string first = Host.ClientByNum(0).Name;
-            Assert.True(server.WaitFor("[iPrintLn -> " + first + "] " + first + " ^2have got most kills! ^7[^3", 40));
-            Assert.DoesNotContain("have got most kills! ^7[^30^7]\n[iPrintLnBold", server.Out.ToString());
+            ServerClient leader = server.Player(Teams.Allies);
+            ServerClient victim = server.Player(Teams.Axis);
+            while (Host.Clients().Any(c => c != leader && c.Stats.Kills >= leader.Stats.Kills || c != victim && c.Stats.Deaths >= victim.Stats.Deaths))
+            {
+                server.Kill(leader, victim);
+            }
+            Assert.True(server.WaitFor("[iPrintLn -> " + leader.Name + "] " + leader.Name + " ^2have got most kills! ^7[^3" + leader.Stats.Kills + "^7]", 120));
+            Assert.True(server.WaitFor("[iPrintLn -> " + victim.Name + "] " + victim.Name + " ^2have got most deaths! ^7[^3" + victim.Stats.Deaths + "^7]", 120));
+            // Each scan names its leader alone, so kill and death lines take turns in the feed.
+            string[] feed = server.Out.ToString().Split('\n').Where(l => l.StartsWith("[iPrintLn -> ") && l.Contains(" ^2have got most ")).ToArray();
+            for (int i = 1; i < feed.Length; i++)
+            {
+                Assert.NotEqual(feed[i - 1].Contains("most kills"), feed[i].Contains("most kills"));
+            }
         }
     }
 }

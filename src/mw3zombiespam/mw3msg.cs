@@ -79,26 +79,26 @@ namespace mw3zombiespam
 
                 foreach (ServerClient client in base.GetClients())
                 {
-                    // A message goes out for each client reaching the highest count so far in list
-                    // order, and only to that client; kills 3, 5, 2 message the first two. Ties
-                    // pass, and with all zero everyone passes.
+                    // The highest count so far in list order; of tied clients the last one listed
+                    // stays, and with all zero that is the last client.
                     if (client.Stats.Kills >= theLast)
                     {
                         theLast = client.Stats.Kills;
                         theDogg = client;
-
-                        // Any other string prints nothing but still walks the list.
-                        if (whereToPrint == "bold")
-                        {
-                            base.iPrintLnBold(theDogg.Name + " ^2have got most kills! ^7[^3" + theDogg.Stats.Kills + "^7]", client);
-                        }
-                        if (whereToPrint == "none")
-                        {
-                            base.iPrintLn(theDogg.Name + " ^2have got most kills! ^7[^3" + theDogg.Stats.Kills + "^7]", client);
-                        }
                     }
                     // At 200 ms per client, ten clients add about 2 seconds to each scan.
                     Thread.Sleep(200);
+                }
+
+                // Once the whole list is walked, the message goes to the leader alone. Any other
+                // string prints nothing but still walks the list.
+                if (whereToPrint == "bold")
+                {
+                    base.iPrintLnBold(theDogg.Name + " ^2have got most kills! ^7[^3" + theDogg.Stats.Kills + "^7]", theDogg);
+                }
+                if (whereToPrint == "none")
+                {
+                    base.iPrintLn(theDogg.Name + " ^2have got most kills! ^7[^3" + theDogg.Stats.Kills + "^7]", theDogg);
                 }
             }
             catch
@@ -120,17 +120,17 @@ namespace mw3zombiespam
                     {
                         theLast = client.Stats.Deaths;
                         theDogg = client;
-
-                        if (whereToPrint == "bold")
-                        {
-                            base.iPrintLnBold(theDogg.Name + " ^2have got most deaths! ^7[^3" + client.Stats.Deaths + "^7]", client);
-                        }
-                        if (whereToPrint == "none")
-                        {
-                            base.iPrintLn(theDogg.Name + " ^2have got most deaths! ^7[^3" + client.Stats.Deaths + "^7]", client);
-                        }
                     }
                     Thread.Sleep(200);
+                }
+
+                if (whereToPrint == "bold")
+                {
+                    base.iPrintLnBold(theDogg.Name + " ^2have got most deaths! ^7[^3" + theDogg.Stats.Deaths + "^7]", theDogg);
+                }
+                if (whereToPrint == "none")
+                {
+                    base.iPrintLn(theDogg.Name + " ^2have got most deaths! ^7[^3" + theDogg.Stats.Deaths + "^7]", theDogg);
                 }
             }
             catch
