@@ -413,13 +413,13 @@ namespace mw3zombie
         private void multikill(object arg)
         {
             ServerClient Client = (ServerClient)arg;
-            MKill[Client.XUID] = (int)MKill[Client.XUID] + 1;
+            lock (MKill) MKill[Client.XUID] = (int)MKill[Client.XUID] + 1;
             if((int)MKill[Client.XUID] > 1)
             {
                 iPrintLn(Client.Name + " ^3have got ^1multikill ^3with ^5" + (int)MKill[Client.XUID] + " ^3kills!", null);
             }
             Thread.Sleep(90);
-            MKill[Client.XUID] = 0;
+            lock (MKill) MKill[Client.XUID] = 0;
 
         }
 
@@ -1209,6 +1209,7 @@ namespace mw3zombie
                     if (Message == "!health")
                     {
                         iPrintLnBold("^1Only zombies can buy it!", Client);
+                        return ChatType.ChatNone;
                     }
                     if (Message == "!spas12")
                     {
