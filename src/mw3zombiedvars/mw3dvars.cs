@@ -4,7 +4,6 @@
  * SetClientDvar, addressed by the client's number. No state is kept between calls, so each spawn
  * sends the whole list again.
  */
-using System.Windows.Forms;
 using Addon;
 
 namespace mw3zombiedvars
