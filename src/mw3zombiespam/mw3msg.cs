@@ -5,8 +5,6 @@
  * waits and the per-client pauses.
  */
 using System.Threading;
-
-using System.Net.Sockets;
 using Addon;
 
 namespace mw3zombiespam
@@ -34,11 +32,11 @@ namespace mw3zombiespam
                     // offset by 20.
                     Thread.Sleep(20000);
 
-                    this.getMostPlayer("none");
+                    this.getMostKillPlayer("none");
 
                     Thread.Sleep(20000);
 
-                    this.getMostPointPlayer("none");
+                    this.getMostDeathPlayer("none");
                 }
             }
             catch
@@ -56,11 +54,11 @@ namespace mw3zombiespam
                     // With two 120-second waits, kills and deaths each come up every four minutes.
                     Thread.Sleep(120000);
 
-                    this.getMostPlayer("bold");
+                    this.getMostKillPlayer("bold");
 
                     Thread.Sleep(120000);
 
-                    this.getMostPointPlayer("bold");
+                    this.getMostDeathPlayer("bold");
                 }
             }
             catch
@@ -68,22 +66,22 @@ namespace mw3zombiespam
             }
         }
 
-        private void getMostPlayer(string whereToPrint)
+        private void getMostKillPlayer(string whereToPrint)
         {
             Thread.Sleep(200);
 
             try
             {
-                int theLast = 0;
+                int theMost = 0;
                 ServerClient theDogg = null;
 
                 foreach (ServerClient client in base.GetClients())
                 {
                     // The highest count so far in list order; of tied clients the last one listed
                     // stays, and with all zero that is the last client.
-                    if (client.Stats.Kills >= theLast)
+                    if (client.Stats.Kills >= theMost)
                     {
-                        theLast = client.Stats.Kills;
+                        theMost = client.Stats.Kills;
                         theDogg = client;
                     }
                     // At 200 ms per client, ten clients add about 2 seconds to each scan.
@@ -106,19 +104,19 @@ namespace mw3zombiespam
             }
         }
 
-        private void getMostPointPlayer(string whereToPrint)
+        private void getMostDeathPlayer(string whereToPrint)
         {
             try
             {
-                int theLast = 0;
+                int theMost = 0;
                 ServerClient theDogg = null;
 
                 foreach (ServerClient client in base.GetClients())
                 {
                     // Same running-maximum walk as the kill scan, over Deaths.
-                    if (client.Stats.Deaths >= theLast)
+                    if (client.Stats.Deaths >= theMost)
                     {
-                        theLast = client.Stats.Deaths;
+                        theMost = client.Stats.Deaths;
                         theDogg = client;
                     }
                     Thread.Sleep(200);
