@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Security.Cryptography;
 using Addon;
 using System.Threading;
 
@@ -15,9 +14,8 @@ namespace mw3zombie
 
 	public static void SafeSleep(int AmountSec)
 	{
-			for (int i = 0; i != AmountSec; ) {
-            i++;
-			Thread.Sleep(0x3e8);
+			for (int i = 0; i != AmountSec; i++) {
+			Thread.Sleep(1000);
 			}
 	
        
@@ -1039,8 +1037,8 @@ namespace mw3zombie
                         }
                         else
                         {
-                            int cm901 = GetWeapon("claymore_mp");
-                            Client.Other.Equipment = cm901;
+                            int claymore = GetWeapon("claymore_mp");
+                            Client.Other.Equipment = claymore;
                             Client.Ammo.EquipmentAmmo = 2;
                             Points[Client.XUID] = (int)Points[Client.XUID] - cost;
                         }
