@@ -235,7 +235,7 @@ namespace mw3zombie
                 {
                     Points[Attacker.XUID] = (int)Points[Attacker.XUID] + 100;
                     Kills[Attacker.XUID] = (int)Kills[Attacker.XUID] + 1;
-                    iPrintLnBold("^5Currently you have ^1" + (int)Points[Attacker.XUID] + "^5 points", Attacker);
+                    iPrintLnBold("^5Currently you have ^1" + Points[Attacker.XUID] + "^5 points", Attacker);
 
                     domk(Attacker);
                     specialAbility(Attacker);
@@ -414,7 +414,7 @@ namespace mw3zombie
             lock (MKill) MKill[Client.XUID] = (int)MKill[Client.XUID] + 1;
             if((int)MKill[Client.XUID] > 1)
             {
-                iPrintLn(Client.Name + " ^3have got ^1multikill ^3with ^5" + (int)MKill[Client.XUID] + " ^3kills!", null);
+                iPrintLn(Client.Name + " ^3have got ^1multikill ^3with ^5" + MKill[Client.XUID] + " ^3kills!", null);
             }
             Thread.Sleep(90);
             lock (MKill) MKill[Client.XUID] = 0;
@@ -436,8 +436,7 @@ namespace mw3zombie
             SPA.setFilmTweaks(Client, "1", "0", "0.9525", "1.0707 1.0679 0.9181", "1.0074 0.6901 0.3281", "0.1443", "1.43801");
 
             int fastReload = GetPerk("specialty_fastreload");
-            bool ret = Client.Other.HasPerk(fastReload);
-            if(ret == false)
+            if (!Client.Other.HasPerk(fastReload))
             {
                 Client.Other.SetPerk(fastReload);
             }
@@ -515,7 +514,7 @@ namespace mw3zombie
 
                 if (Message == "!myhealth")
                 {
-                    iPrintLnBold(((int)ZHP[Client.XUID]) + " " + Client.Other.Health, Client);
+                    iPrintLnBold(ZHP[Client.XUID] + " " + Client.Other.Health, Client);
                 }
                 if (Message == "!firestorm")
                 {
@@ -525,7 +524,7 @@ namespace mw3zombie
                         {
                             if ((int)fs[Client.XUID] > 1)
                             {
-                                fs[Client.XUID] = (int)fs[Client.XUID] - (int)fs[Client.XUID] + 1;
+                                fs[Client.XUID] = 1;
                                 firestorm storm = new firestorm();
                                 storm.firestormInit(Client);
                                 Thread.Sleep(200);
@@ -557,7 +556,7 @@ namespace mw3zombie
                         {
                             if ((int)sa[Client.XUID] > 1)
                             {
-                                sa[Client.XUID] = (int)sa[Client.XUID] - (int)sa[Client.XUID] + 1;
+                                sa[Client.XUID] = 1;
                                 switch (new System.Random().Next(1, 5))
                                 {
                                     case 1:
@@ -618,7 +617,7 @@ namespace mw3zombie
                     try
                     {
                         Points[Client.XUID] = (int)Points[Client.XUID] + 100;
-                        iPrintLnBold("^5Currently you have ^1" + (int)Points[Client.XUID] + "^5 points", Client);
+                        iPrintLnBold("^5Currently you have ^1" + Points[Client.XUID] + "^5 points", Client);
                     }
                     catch (System.Exception e)
                     {
@@ -1373,7 +1372,7 @@ namespace mw3zombie
                                 Thread.Sleep(200);
                                 Client.Other.Health = (int)ZHP[Client.XUID];
                                 Points[Client.XUID] = (int)Points[Client.XUID] - cost;
-                                iPrintLnBold("^2Your current health is: ^2" + ((int)ZHP[Client.XUID]), Client);
+                                iPrintLnBold("^2Your current health is: ^2" + ZHP[Client.XUID], Client);
                             }
                             return ChatType.ChatNone;
                         }
